@@ -98,6 +98,10 @@ public class JobTests
 		var music = GameObject.Find("BgMusic");
 		Load(1);
 		Assert.True(music);
+		PlayerPrefs.SetInt("ChapterNo", 2);
+		PlayerPrefs.SetInt("LevelNo", 4);
+		Load(0);
+		Assert.Equal(new[] { 3, 4 }, new[] { "NoOfLevelsUnlocked1", "NoOfLevelsUnlocked2" }.Select(k => PlayerPrefs.GetInt(k)));
 	}
 
 	[Fact]
@@ -111,6 +115,12 @@ public class JobTests
 		Assert.Contains("AdMob: interstitial shown", output.ToString());
 		Frames();
 		Assert.Equal("Level 2", Scenes.Mission.LevelText.text);
+		PlayerPrefs.SetInt("ChapterNo", 3);
+		Level(1);
+		Assert.Equal(8, Application.loadedLevel);
+		PlayerPrefs.SetInt("ChapterNo", 4);
+		Level(1);
+		Assert.Equal(13, Application.loadedLevel);
 	}
 
 	[Fact]
@@ -317,5 +327,11 @@ public class JobTests
 		Frames();
 		Assert.DoesNotContain("Unity Ads", output.ToString());
 		Assert.Equal("Level 2", Scenes.Mission.LevelText.text);
+		PlayerPrefs.SetInt("ChapterNo", 2);
+		Advertisement.result = ShowResult.Finished;
+		Level(1);
+		Scenes.Mission.ShowUnityAd();
+		Assert.Contains("Unity Ads", output.ToString());
+		Assert.Equal(new[] { 2, 2 }, new[] { "NoOfLevelsUnlocked1", "NoOfLevelsUnlocked2" }.Select(k => PlayerPrefs.GetInt(k)));
 	}
 }

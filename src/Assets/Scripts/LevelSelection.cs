@@ -28,9 +28,9 @@ public class LevelSelection : MonoBehaviour {
     {
         DontDestroyOnLoad(BGMusic);
         chapterNo = PlayerPrefs.GetInt("ChapterNo", 1);
-        if (PlayerPrefs.GetInt("LevelNo", 1) > PlayerPrefs.GetInt("NoOfLevelsUnlocked" + 1))
+        if (PlayerPrefs.GetInt("LevelNo", 1) > PlayerPrefs.GetInt("NoOfLevelsUnlocked" + chapterNo))
         {
-            PlayerPrefs.SetInt("NoOfLevelsUnlocked" + 1, PlayerPrefs.GetInt("LevelNo", 1));
+            PlayerPrefs.SetInt("NoOfLevelsUnlocked" + chapterNo, PlayerPrefs.GetInt("LevelNo", 1));
         }
 		music=PlayerPrefs.GetInt("music",0);
 		if(music==0)
@@ -105,13 +105,13 @@ public class LevelSelection : MonoBehaviour {
                 break;
             case (3):
 					PlayerPrefs.SetInt ("LevelNo", levelNo);
-                Application.LoadLevel(levelNo + 2);
+                Application.LoadLevel(levelNo + 7);
                         AdmobAd.Instance().ShowInterstitialAd();
                     AdmobAd.Instance ().LoadInterstitialAd (true);
                 break;
             case (4):
 				    PlayerPrefs.SetInt ("LevelNo", levelNo);
-                Application.LoadLevel(levelNo + 6);
+                Application.LoadLevel(levelNo + 12);
                         AdmobAd.Instance().ShowInterstitialAd();
                     AdmobAd.Instance ().LoadInterstitialAd (true);
                 break;

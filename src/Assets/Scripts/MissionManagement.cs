@@ -60,7 +60,7 @@ public class MissionManagement : MonoBehaviour {
 
     public void ShowUnityAd(string zone = "rewardedVideo")
     {
-        if (PlayerPrefs.GetInt("LevelNo", 1) == PlayerPrefs.GetInt("NoOfLevelsUnlocked" + 1, 1))
+        if (PlayerPrefs.GetInt("LevelNo", 1) == PlayerPrefs.GetInt("NoOfLevelsUnlocked" + PlayerPrefs.GetInt("ChapterNo", 1), 1))
         {
 
 
@@ -94,9 +94,9 @@ public class MissionManagement : MonoBehaviour {
 
 
             case ShowResult.Finished:
-                if (PlayerPrefs.GetInt("LevelNo", 1) == PlayerPrefs.GetInt("NoOfLevelsUnlocked" + 1, 1))
+                if (PlayerPrefs.GetInt("LevelNo", 1) == PlayerPrefs.GetInt("NoOfLevelsUnlocked" + PlayerPrefs.GetInt("ChapterNo", 1), 1))
                 {
-                    PlayerPrefs.SetInt("NoOfLevelsUnlocked" + 1, PlayerPrefs.GetInt("LevelNo", 1) + 1);
+                    PlayerPrefs.SetInt("NoOfLevelsUnlocked" + PlayerPrefs.GetInt("ChapterNo", 1), PlayerPrefs.GetInt("LevelNo", 1) + 1);
                 }
 
                 PlayerPrefs.SetInt("LevelNo", PlayerPrefs.GetInt("LevelNo", 1) + 1);
