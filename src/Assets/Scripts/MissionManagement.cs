@@ -65,7 +65,7 @@ public class MissionManagement : MonoBehaviour {
 
 
             ShowOptions options = new ShowOptions();
-            options.resultCallback = AdCallbackhanler;
+            options.resultCallback = AdCallbackHandler;
 
 
             if (Advertisement.IsReady(zone) && Advertisement.isInitialized)
@@ -86,7 +86,7 @@ public class MissionManagement : MonoBehaviour {
 
     }
 
-    private void AdCallbackhanler(ShowResult optionsResult)
+    private void AdCallbackHandler(ShowResult optionsResult)
     {
 
         switch (optionsResult)
