@@ -147,8 +147,8 @@ public class IsLevelCompleted : MonoBehaviour {
 		if (MissionManagement.DropCubes && GetComponent<Rigidbody2D>().gravityScale == 0) {
 			Emoji.sprite = WonderEmojy;
 			GetComponent<Rigidbody2D>().gravityScale = 1;
-			foreach (Rigidbody2D rbies in Rbies) {
-				rbies.gravityScale = 1;
+			foreach (Rigidbody2D rb in Rbies) {
+				rb.gravityScale = 1;
 			}
 		}
 		if (GameOver && !GameOverPanel.activeInHierarchy && PlayerPrefs.GetInt("LevelNo") != LastMissionIndex && !LevelCompleted) {
