@@ -1,4 +1,4 @@
-// One test a job of the game, started where the engine or a button starts it, in the scenes the example builds.
+// A test for each thing the game does, started where the engine or a button starts it, in the scenes the example builds.
 using System;
 using System.IO;
 using System.Linq;
@@ -9,11 +9,11 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
-public class JobTests
+public class GameTests
 {
 	readonly StringWriter output = new StringWriter();
 
-	public JobTests()
+	public GameTests()
 	{
 		Engine.Reset();
 		PlayerPrefs.DeleteAll();
@@ -89,7 +89,7 @@ public class JobTests
 		Load(0);
 		var s = Scenes.Selection;
 		Assert.Equal(3, PlayerPrefs.GetInt("NoOfLevelsUnlocked1"));
-		Assert.Equal(13, Shown(s.Levels));
+		Assert.Equal(Scenes.Levels, Shown(s.Levels));
 		Assert.Equal(new[] { false, false, false, true }, s.Locks.Take(4).Select(l => l.activeInHierarchy));
 		Assert.Equal(3, s.Levels.Count(l => l.GetComponent<Button>().interactable));
 		Assert.Equal(new[] { 3, 1, 1, 0 }, s.Stars.Take(4).Select(row => Enumerable.Range(0, 3).Count(m => row.transform.GetChild(m).GetChild(0).gameObject.activeInHierarchy)));
